@@ -55,6 +55,16 @@ public static class Host
         return body;
     }
 
+    /// <summary>
+    /// The game raising one of its events on the body; returns the Wwise events it posted.
+    /// </summary>
+    public static string[] Raise(GameObject body, string eventName, params object[] args)
+    {
+        int posted = AkSoundEngine.postedEvents.Count;
+        EventSub.Raise(body, eventName, args);
+        return AkSoundEngine.postedEvents.Skip(posted).Select(e => e.Key).ToArray();
+    }
+
     private static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
@@ -88,15 +98,13 @@ public static class Program
         }
 
         Time.time = 1f;
-        foreach (object[] gameEvent in new[] { new object[] { "SkinAppliedLobby" }, new object[] { "TeleporterStart" }, new object[] { "DefeatBossGroup" },
-            new object[] { "Heal", 300f }, new object[] { "Death" }, new object[] { "TakeDamage", new DamageReport() } })
-        {
-            int posted = AkSoundEngine.postedEvents.Count;
-            EventSub.Raise(body, (string)gameEvent[0], gameEvent.Skip(1).ToArray());
-            Console.WriteLine(gameEvent[0] + ": posted [" + string.Join(", ", AkSoundEngine.postedEvents.Skip(posted).Select(e => e.Key)) + "]");
-        }
+        object[][] gameEvents = [["SkinAppliedLobby"], ["SkinAppliedLobby"], ["TeleporterStart"], ["DefeatBossGroup"], ["Heal", 299f], ["Heal", 300f],
+            ["ShrineFailure"], ["ShrineFailure"], ["ShrineFailure"], ["ShrineFailure"], ["ShrineFailure"], ["Death"], ["TakeDamage", new DamageReport()]];
+        foreach (object[] gameEvent in gameEvents)
+            Console.WriteLine(string.Join(" ", gameEvent.OfType<IConvertible>()) + ": posted [" + string.Join(", ", Host.Raise(body, (string)gameEvent[0], gameEvent.Skip(1).ToArray())) + "]");
         foreach (var layer in body.GetComponent<ExpressionController>().layers.OrderBy(l => l.Key))
             Console.WriteLine("  face layer " + layer.Key + ": " + layer.Value.blendShape);
+        Console.WriteLine("Death on a body in its default skin: posted [" + string.Join(", ", Host.Raise(Host.BuildBody(Host.RendererNames), "Death")) + "]");
 
         Options.hoshinoVoiceVolume.Value = 1.5f;
         Console.WriteLine("HoshinoVoiceVolume after the setting moved to 1.5: " + AkSoundEngine.rtpcValues["HoshinoVoiceVolume"]);

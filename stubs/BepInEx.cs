@@ -12,11 +12,8 @@ namespace BepInEx
     {
         public BepInPlugin(string GUID, string Name, string Version)
         {
-            this.GUID = GUID;
             this.Name = Name;
         }
-
-        public string GUID { get; }
 
         public string Name { get; }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using RoR2;
 using UnityEngine;
 using Xunit;
@@ -32,14 +31,6 @@ public class PluginFixture
         SkinController(body).skins = SkinController(bodyPrefab).skins;
         SkinController(body).currentSkinIndex = 1;
         return body;
-    }
-
-    /// <summary>The Wwise events that raising the game event posts.</summary>
-    public static string[] Raise(GameObject body, string eventName, params object[] args)
-    {
-        int posted = AkSoundEngine.postedEvents.Count;
-        MwSkinAdditions.EventSub.Raise(body, eventName, args);
-        return AkSoundEngine.postedEvents.Skip(posted).Select(e => e.Key).ToArray();
     }
 
     public static string Capture(Action action)

@@ -25,17 +25,17 @@ public class VoiceTests
     public void DeathAndTeleporterEventsSpeakAndSetTheFaceOnlyOnTheOutfit()
     {
         GameObject body = fixture.Wearer();
-        Assert.Contains(Assert.Single(PluginFixture.Raise(body, "Death")), Lines(MwSkinEvents.death));
-        PluginFixture.Raise(body, "TakeDamage", new DamageReport());
+        Assert.Contains(Assert.Single(Host.Raise(body, "Death")), Lines(MwSkinEvents.death));
+        Host.Raise(body, "TakeDamage", new DamageReport());
         Assert.Equal(new[] { "f-confused", "m-angry", "h-hide" }, new[] { 0, 2, 3 }.Select(layer => body.GetComponent<ExpressionController>().layers[layer].blendShape));
 
-        Assert.Contains(Assert.Single(PluginFixture.Raise(body, "TeleporterStart")), Lines(MwSkinEvents.startTP));
-        Assert.Empty(PluginFixture.Raise(body, "DefeatBossGroup"));
+        Assert.Contains(Assert.Single(Host.Raise(body, "TeleporterStart")), Lines(MwSkinEvents.startTP));
+        Assert.Empty(Host.Raise(body, "DefeatBossGroup"));
         Time.time += 2.2f + 10f;
-        Assert.Contains(Assert.Single(PluginFixture.Raise(body, "DefeatBossGroup")), Lines(MwSkinEvents.defeatTPBoss));
+        Assert.Contains(Assert.Single(Host.Raise(body, "DefeatBossGroup")), Lines(MwSkinEvents.defeatTPBoss));
 
         GameObject other = Host.BuildBody(Host.RendererNames);
-        Assert.Empty(PluginFixture.Raise(other, "Death"));
+        Assert.Empty(Host.Raise(other, "Death"));
         Assert.Null(other.GetComponent<ExpressionController>());
     }
 
@@ -43,21 +43,21 @@ public class VoiceTests
     public void OnlyAHealOfHalfTheFullHealthSpeaks()
     {
         GameObject body = fixture.Wearer();
-        Assert.Empty(PluginFixture.Raise(body, "Heal", 299f));
-        Assert.Equal(new[] { "Play_Hoshino_HeavyHeal_1" }, PluginFixture.Raise(body, "Heal", 300f));
+        Assert.Empty(Host.Raise(body, "Heal", 299f));
+        Assert.Equal(new[] { "Play_Hoshino_HeavyHeal_1" }, Host.Raise(body, "Heal", 300f));
     }
 
     [Fact]
     public void EveryFifthShrineFailureInARowSpeaks()
     {
         GameObject body = fixture.Wearer();
-        string[] Fail(int times) => Enumerable.Range(0, times).SelectMany(i => PluginFixture.Raise(body, "ShrineFailure")).ToArray();
+        string[] Fail(int times) => Enumerable.Range(0, times).SelectMany(i => Host.Raise(body, "ShrineFailure")).ToArray();
         Assert.Empty(Fail(4));
         Assert.Equal(new[] { "Play_Hoshino_LetsGoGambling_1" }, Fail(1));
 
         Time.time += 100f;
         Fail(2);
-        PluginFixture.Raise(body, "ShrineSuccess");
+        Host.Raise(body, "ShrineSuccess");
         Assert.Empty(Fail(4));
         Assert.Single(Fail(1));
     }
@@ -66,10 +66,10 @@ public class VoiceTests
     public void ALobbyLineWaitsForTheLastOneToEnd()
     {
         GameObject body = fixture.Wearer();
-        string line = Assert.Single(PluginFixture.Raise(body, "SkinAppliedLobby"));
+        string line = Assert.Single(Host.Raise(body, "SkinAppliedLobby"));
         Time.time += MwSkinEvents.skinSelect.voiceLines.Single(l => l.eventName == line).approxDuration + 0.4f;
-        Assert.Empty(PluginFixture.Raise(body, "SkinAppliedLobby"));
+        Assert.Empty(Host.Raise(body, "SkinAppliedLobby"));
         Time.time += 0.2f;
-        Assert.Contains(Assert.Single(PluginFixture.Raise(body, "SkinAppliedLobby")), Lines(MwSkinEvents.skinSelect));
+        Assert.Contains(Assert.Single(Host.Raise(body, "SkinAppliedLobby")), Lines(MwSkinEvents.skinSelect));
     }
 }
