@@ -36,78 +36,78 @@ namespace HoshinoBandit
 			// The options field keeps the array assigned here, so reassigning voiceGroups later
 			// does not change it.
 			eventSubOptions.voiceGroups = MwSkinEvents.voiceGroups;
-			MwSkinAdditions.EventSub eventsCommando = new MwSkinAdditions.EventSub(skinDef, eventSubOptions);
+			MwSkinAdditions.EventSub eventSub = new MwSkinAdditions.EventSub(skinDef, eventSubOptions);
             // TakeDamage and Death each get two handlers: the face change here and the voice line
             // further down. They run in subscription order.
-            eventsCommando.TakeDamage += new Action<GameObject, DamageReport>(ExpressionOnHit);
-            eventsCommando.Death += new Action<GameObject>(ExpressionOnDeath);
+            eventSub.TakeDamage += new Action<GameObject, DamageReport>(ExpressionOnHit);
+            eventSub.Death += new Action<GameObject>(ExpressionOnDeath);
             //	Body Expressions End
 
 			// Fix hurt/jump lines
-            eventsCommando.TakeDamage += (body, damageReport) =>
+            eventSub.TakeDamage += (body, damageReport) =>
             {
                 // Hurt sits in the same voice group as the four skill lines and jump.
                 body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.hurt, body, 0.5f);
             };
-            eventsCommando.Death += body => 
+            eventSub.Death += body => 
             { 
                 body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomSoundServer(MwSkinEvents.death, body);
             };
-			eventsCommando.TeleporterStart += body =>
+			eventSub.TeleporterStart += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomSoundServer(MwSkinEvents.startTP, body);
 			};
-			eventsCommando.DefeatBossGroup += body =>
+			eventSub.DefeatBossGroup += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.defeatTPBoss, body);
 			};
-			eventsCommando.TeleporterEnd += body =>
+			eventSub.TeleporterEnd += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomSoundServer(MwSkinEvents.endTP, body);
 			};
-			eventsCommando.LeavePod += body =>
+			eventSub.LeavePod += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomSoundServer(MwSkinEvents.leavePod, body);
 			};
-			eventsCommando.Idle += body =>
+			eventSub.Idle += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.idle, body);
 			};
-			eventsCommando.UseEquipment += body =>
+			eventSub.UseEquipment += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.useEquipment, body, 0.8f);
 			};
-			eventsCommando.UseSpecial += body =>
+			eventSub.UseSpecial += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.useSpecial, body, 0.5f);
 			};
-			eventsCommando.UseUtility += body =>
+			eventSub.UseUtility += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.useUtility, body, 0.5f);
 			};
-			eventsCommando.UseSecondary += body =>
+			eventSub.UseSecondary += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.useSecondary, body, 0.5f);
 			};
-			eventsCommando.UsePrimary += body =>
+			eventSub.UsePrimary += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.usePrimary, body, 0.05f);
 			};
-			eventsCommando.LeaveStage += body =>
+			eventSub.LeaveStage += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.leaveStage, body);
 			};
-			eventsCommando.Jump += body =>
+			eventSub.Jump += body =>
 			{
 				body?.GetComponent<MwSkinAdditions.VoiceController>()?.TryPlayRandomUniqueSoundServer(MwSkinEvents.jump, body, 0.1f);
 			};
-			eventsCommando.Heal += HeavyHealLine;
-			eventsCommando.ShrineSuccess += ShrineSuccessTrack;
-			eventsCommando.ShrineFailure += ShrineFailureTrack;
+			eventSub.Heal += HeavyHealLine;
+			eventSub.ShrineSuccess += ShrineSuccessTrack;
+			eventSub.ShrineFailure += ShrineFailureTrack;
 
-			eventsCommando.Init();
+			eventSub.Init();
 
-			eventsCommando.SkinAppliedLobby += SkinAppliedLine;
+			eventSub.SkinAppliedLobby += SkinAppliedLine;
         }
 
 		/// <summary>
