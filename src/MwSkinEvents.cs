@@ -39,8 +39,8 @@ namespace HoshinoBandit
 			MwSkinAdditions.EventSub eventSub = new MwSkinAdditions.EventSub(skinDef, eventSubOptions);
             // TakeDamage and Death each get two handlers: the face change here and the voice line
             // further down. They run in subscription order.
-            eventSub.TakeDamage += new Action<GameObject, DamageReport>(ExpressionOnHit);
-            eventSub.Death += new Action<GameObject>(ExpressionOnDeath);
+            eventSub.TakeDamage += ExpressionOnHit;
+            eventSub.Death += ExpressionOnDeath;
             //	Body Expressions End
 
 			// Fix hurt/jump lines

@@ -63,12 +63,12 @@ namespace HoshinoBandit
 
 		private static void RoOInit()
 		{
-			ModSettingsManager.AddOption(new StepSliderOption(hoshinoVoiceVolume, (new StepSliderConfig
+			ModSettingsManager.AddOption(new StepSliderOption(hoshinoVoiceVolume, new StepSliderConfig
 			{
 				min = 0f,
 				max = 2f,
 				increment = 0.01f
-			})));
+			}));
 			ModSettingsManager.SetModDescription("Config options relating to the Hoshino Bandit skin mod.");
 			ModSettingsManager.SetModIcon(HoshinoBanditPlugin.assetBundle.LoadAsset<Sprite>("Assets\\SkinMods\\HoshinoBandit\\Icons\\DefHoshinoBanditIcon.png"));
 		}
